@@ -1,0 +1,17 @@
+using System;
+using Boo.Lang;
+using UnityEngine;
+
+/// <summary>
+/// Clicking this object's collider forwards to the menu script, which clears all saved preferences.
+/// </summary>
+[Serializable]
+public class resetPlayerPrefsScript : UnityEngine.MonoBehaviour
+{
+	public mainMenuScript m_mainMenuScript;
+	
+	public virtual void OnMouseDown()
+	{
+		m_mainMenuScript.DeletePlayerPrefs();
+	}
+}

@@ -1,0 +1,45 @@
+using System;
+using Boo.Lang;
+using UnityEngine;
+
+[Serializable]
+public class volumeSetterScript : UnityEngine.MonoBehaviour
+{
+	public volumeSetterScript()
+	{
+		m_volumeType = volumeType.sfx;
+	}
+	
+	public volumeType m_volumeType;
+	
+	/// <summary>
+	/// Scales the attached source's own volume by the saved level, so the level acts as a
+	/// multiplier of the authored volume.
+	/// </summary>
+	public virtual void Awake()
+	{
+		string typePref = default(string);
+		volumeType _switch347 = m_volumeType;
+		if (_switch347 == volumeType.sfx)
+		{
+			typePref = "volumeSfx";
+		}
+		else
+		{
+			if (_switch347 == volumeType.music)
+			{
+				typePref = "volumeMusic";
+			}
+		}
+		float newVolume = PlayerPrefs.GetFloat(typePref, 1.0f);
+		// Zero mutes instead of scaling, leaving the authored volume intact.
+		if (newVolume == 0)
+		{
+			audio.mute = true;
+		}
+		else
+		{
+			audio.volume = audio.volume * newVolume;
+		}
+	}
+}
