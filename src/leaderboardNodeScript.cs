@@ -97,10 +97,11 @@ public class leaderboardNodeScript : MonoBehaviour
 		{
 			if (!m_waitingOnServer && m_indexGoal == 0 && m_indexTop > 0) 
 			{
-				// The offset passed next is -100, not the real shift, so near rank 0 the visible
-				// rows jump when fewer than 100 ranks remain above.
+				// The offset is the real shift, which is under 100 near rank 0, so the visible
+				// rows stay in place.
+				int indexTop = m_indexTop;
 				m_indexTop = Mathf.Max(0, m_indexTop - 100);
-				GetSegment(true, 100);
+				GetSegment(true, indexTop - m_indexTop);
 			}
 		}
 		else if (_value > 0 && !m_waitingOnServer && m_indexGoal == m_names.Length - 10 && m_names.Length == 200) 
@@ -138,7 +139,7 @@ public class leaderboardNodeScript : MonoBehaviour
 		{
 			// The player's rank lies outside the cached window, so the window is refetched centred
 			// about 100 ranks above it.
-			if (m_userIndex < m_indexTop || m_userIndex > m_indexTop + 200) 
+			if (m_userIndex < m_indexTop || m_userIndex >= m_indexTop + 200) 
 			{
 				m_indexTop = Mathf.Max(0, m_userIndex - 100);
 				// The offset keeps the current view steady until the goal takes over. Example: old

@@ -45,6 +45,7 @@ public class spawnWaveScript : UnityEngine.MonoBehaviour
 	public virtual EnemyType GetEnemy()
 	{
 		EnemyType enemy = m_waveComponents[m_currentComponent].m_type;
+		m_waveOver = false;
 		// A component's last spawn uses m_spawnPause as the wait, earlier ones m_spawnRate.
 		m_spawnsRemaining--;
 		if (m_spawnsRemaining > 0)
