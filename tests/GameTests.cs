@@ -147,12 +147,8 @@ public class GameTests
 	public void GameOverOnlinePostsTheScoreShowsTheWorldRankAndAdoptsABetterBest()
 	{
 		Play.Start("main", new LeaderboardServer());
-		foreach (string entry in new[] { "zed:1000", "ace:900" })
-		{
-			PlayerPrefs.SetString("handle", entry.Split(':')[0]);
-			WWW post = new WWW(Leaderboard.ScoreURL(int.Parse(entry.Split(':')[1])));
-			while (!post.isDone) { }
-		}
+		Play.Post("zed", 1000);
+		Play.Post("ace", 900);
 		Play.Do("press Fire");
 		Play.Get<gameManagerScript>("gameManager").ScoreUpdate(300);
 		Play.Player().SendMessage("DeathFlag");

@@ -15,6 +15,9 @@ public static class Play
 		PlayerPrefs.DeleteAll();
 		Time.timeScale = 1;
 		Screen.showCursor = true;
+		UnityEngine.Random.seed = 1;
+		Time.time = 0;
+		Do("axis 0 0", "mouse 0 0");
 		Scenes.Register(null);
 		if (_server != null)
 		{
@@ -34,6 +37,14 @@ public static class Play
 		foreach (string command in _commands)
 			shown += Program.Run(command);
 		return shown;
+	}
+
+	// Posts a score through the game's own address, as that handle.
+	public static void Post(string _name, int _score)
+	{
+		PlayerPrefs.SetString("handle", _name);
+		WWW post = new WWW(Leaderboard.ScoreURL(_score));
+		while (!post.isDone) { }
 	}
 
 	public static GameObject Find(string _name)
