@@ -31,11 +31,12 @@ public class Program
 			Host.Frame();
 	}
 
-	// Carries out one command and gives what it prints.
+	// Carries out one command and gives what it prints; a "#" starts a comment.
 	public static string Run(string _line)
 	{
-		string[] words = _line.Trim().Split(' ', StringSplitOptions.RemoveEmptyEntries);
-		if (words.Length == 0 || words[0].StartsWith("#"))
+		_line = _line.Split('#')[0].Trim();
+		string[] words = _line.Split(' ', StringSplitOptions.RemoveEmptyEntries);
+		if (words.Length == 0)
 			return string.Empty;
 		switch (words[0] + "/" + Math.Min(words.Length, 3))
 		{
@@ -55,7 +56,7 @@ public class Program
 			break;
 		case "type/2":
 		case "type/3":
-			Host.TypeText(_line.Trim().Substring(5).Replace("\\b", "\b").Replace("\\n", "\n"));
+			Host.TypeText(_line.Substring(5).Replace("\\b", "\b").Replace("\\n", "\n"));
 			Frames(Host.s_frameTime);
 			break;
 		case "click/2":
