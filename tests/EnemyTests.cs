@@ -108,7 +108,7 @@ public class EnemyTests
 		Assert.Equal(Mathf.Lerp(burst.m_rimStart.r, burst.m_rimEnd.r, progress), burst.m_mesh.material.GetColor("_RimColor").r, 2);
 		Assert.Equal(Mathf.Lerp(1, 3, progress), burst.GetComponent<lightSpotScript>().m_lightSize, 2);
 
-		typeof(enemyBurstScript).GetField("m_burstTimer", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(burst, 0.1f);
+		Play.SetField(burst, "m_burstTimer", 0.1f);
 		burst.HitEnemy(1, burst.transform.position + Vector3.forward);
 		Play.Do("wait 0.2");
 		Assert.True(burst);

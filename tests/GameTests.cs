@@ -208,7 +208,7 @@ public class GameTests
 		{
 			int sparked = sparks.particleCount;
 			projectileScript shot = fire(melee.transform.position + new Vector3(-1.5f, 1, 0), 90);
-			typeof(projectileScript).GetField("m_bounces", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(shot, bounces);
+			Play.SetField(shot, "m_bounces", bounces);
 			Play.Do("wait 0.06");
 			Assert.Equal(3, melee.m_hitpoints);
 			Assert.Equal(sparked + 6, sparks.particleCount);

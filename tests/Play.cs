@@ -62,9 +62,19 @@ public static class Play
 		return Get<TextMesh>(_name).text;
 	}
 
+	static System.Reflection.FieldInfo Lookup(object _script, string _field)
+	{
+		return _script.GetType().GetField(_field, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic);
+	}
+
 	public static T Field<T>(object _script, string _field)
 	{
-		return (T)_script.GetType().GetField(_field, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic).GetValue(_script);
+		return (T)Lookup(_script, _field).GetValue(_script);
+	}
+
+	public static void SetField(object _script, string _field, object _value)
+	{
+		Lookup(_script, _field).SetValue(_script, _value);
 	}
 
 	// Starts play from behind the how-to-play picture.
