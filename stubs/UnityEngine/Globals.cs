@@ -101,7 +101,9 @@ namespace UnityEngine
 		public string text;
 		public string error;
 
-		public WWW(string _url) { m_request = Fetch(_url); }
+		// Frames run faster than real time, so the request is answered before the game goes on, up to
+		// the few seconds that a coroutine allows, and requests reach the server in the game's order.
+		public WWW(string _url) { m_request = Fetch(_url); Wait(); }
 
 		async Task Fetch(string _url)
 		{
