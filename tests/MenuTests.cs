@@ -94,9 +94,7 @@ public class MenuTests
 		Assert.Contains("Ab c_-x ", shown);
 		Play.Do("type \\n");
 		Assert.Equal("Ab c_-x", PlayerPrefs.GetString("handle"));
-		System.Threading.Thread.Sleep(300);
 		WWW rank = new WWW(Leaderboard.RankURL());
-		while (!rank.isDone) { }
 		Assert.Equal("1\t0", rank.text);
 		Play.Do("wait 1.1");
 		Assert.Equal("main", Application.loadedLevelName);

@@ -43,8 +43,7 @@ public static class Play
 	public static void Post(string _name, int _score)
 	{
 		PlayerPrefs.SetString("handle", _name);
-		WWW post = new WWW(Leaderboard.ScoreURL(_score));
-		while (!post.isDone) { }
+		new WWW(Leaderboard.ScoreURL(_score));
 	}
 
 	public static GameObject Find(string _name)

@@ -101,9 +101,9 @@ namespace UnityEngine
 		public string text;
 		public string error;
 
-		// Frames run faster than real time, so the request is answered before the game goes on, up to
-		// the few seconds that a coroutine allows, and requests reach the server in the game's order.
-		public WWW(string _url) { m_request = Fetch(_url); Wait(); }
+		// Frames run faster than real time, so the request is answered, within 5 s, before the game goes
+		// on, and requests reach the server in the game's order.
+		public WWW(string _url) { m_request = Fetch(_url); m_request.Wait(5000); }
 
 		async Task Fetch(string _url)
 		{
@@ -121,8 +121,6 @@ namespace UnityEngine
 		}
 
 		public bool isDone { get { return m_request.IsCompleted; } }
-
-		internal bool Wait() { return m_request.Wait(5000); }
 	}
 
 	public enum TouchScreenKeyboardType

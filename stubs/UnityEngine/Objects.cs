@@ -269,8 +269,7 @@ namespace UnityEngine
 
 		internal Coroutine(MonoBehaviour _owner, IEnumerator _routine) { m_owner = _owner; m_routine = _routine; }
 
-		// Resumes no earlier than the frame after the last yield, once what it waits for is over. Frames
-		// run faster than real time, so a request is given up to a few seconds to answer.
+		// Resumes no earlier than the frame after the last yield, once what it waits for is over.
 		internal bool Ready()
 		{
 			object wait = m_routine.Current;
@@ -279,7 +278,7 @@ namespace UnityEngine
 			if (wait is WaitForSeconds)
 				return Time.time >= m_until;
 			if (wait is WWW)
-				return ((WWW)wait).Wait();
+				return ((WWW)wait).isDone;
 			if (wait is Coroutine)
 				return ((Coroutine)wait).m_done;
 			return true;
