@@ -29,7 +29,7 @@ public class enemyProjectileScript : MonoBehaviour {
 			Die();
 		}
 		// Removed once 9.75 units from the world origin, treating the origin as the arena centre.
-		if (transform.position.magnitude>10.0f-0.25)
+		else if (transform.position.magnitude>10.0f-0.25)
 			Die();
 	}
 	
@@ -38,6 +38,8 @@ public class enemyProjectileScript : MonoBehaviour {
 	public virtual void	Die(){
 		// m_splatPrefab must be assigned, since it is instantiated with no check.
 		Instantiate(m_splatPrefab,transform.position+new Vector3(0,0.5f,0),Quaternion.identity);
+		// No further step runs before the deferred destroy.
+		enabled	=false;
 		Destroy(gameObject);
 	}
 }

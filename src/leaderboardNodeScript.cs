@@ -318,6 +318,11 @@ public class leaderboardNodeScript : MonoBehaviour
 			
 			if (!string.IsNullOrEmpty(segmentPage.error)) 
 			{
+				// A failed page or seek keeps the window already shown; a failed first load stays on
+				// the status text.
+				m_indexTop += _offset;
+				m_waitingOnServer = !_checkRank;
+				m_statusText.gameObject.active = true;
 				m_statusText.text = "could not retrieve highscores";
 			}
 			else 

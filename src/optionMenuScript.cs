@@ -28,13 +28,10 @@ public class optionMenuScript : MonoBehaviour
 				volumeControl.Start();
 			}
 			
-			if (Application.internetReachability == NetworkReachability.NotReachable) 
+			foreach (Transform handleOption in m_handleOptions) 
 			{
-				foreach (Transform handleOption in m_handleOptions) 
-				{
-					// Handle options need the network, so they are hidden when offline.
-					handleOption.gameObject.active = false;
-				}
+				// Handle options need the network, so they are hidden while offline.
+				handleOption.gameObject.active = Application.internetReachability != NetworkReachability.NotReachable;
 			}
 		}
 	}

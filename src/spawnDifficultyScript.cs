@@ -75,11 +75,11 @@ public class spawnDifficultyScript : UnityEngine.MonoBehaviour
 			}
 			else
 			{
-				// Draws from one fewer slot and bumps a match up by one, so the result always
-				// differs from the last pattern; with 3 children, 0..1 maps to 0..2 skipping the
+				// Draws from one fewer slot and bumps a draw at or above the last pattern up by one, so
+				// the result always differs from it; with 3 children, 0..1 maps to 0..2 skipping the
 				// previous.
 				int newRand = UnityEngine.Random.Range(0, transform.childCount - 1);
-				if (newRand == m_lastPattern)
+				if (newRand >= m_lastPattern)
 				{
 					newRand++;
 				}

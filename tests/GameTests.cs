@@ -41,6 +41,18 @@ public class GameTests
 		for (int i = 0; i < 20; i++)
 			spawned += (int)band.GetEnemy() + (band.GetWaveOver() ? "|" : string.Empty);
 		Assert.Contains(spawned, new[] { "00112233|222333000111|", "222333000111|00112233|" });
+
+		// With three patterns, the next after pattern 0 is 1 or 2.
+		new GameObject("band1pattern3").transform.parent = band.transform;
+		string picked = string.Empty;
+		for (int i = 0; i < 20; i++)
+		{
+			Play.SetField(band, "m_lastPattern", 0);
+			band.GetPattern();
+			picked += Play.Field<int>(band, "m_lastPattern");
+		}
+		Assert.Contains("1", picked);
+		Assert.Contains("2", picked);
 	}
 
 	[Fact]

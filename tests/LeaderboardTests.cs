@@ -10,10 +10,12 @@ public class LeaderboardTests
 		return Play.Text("ranks").Split('\n')[0] + Play.Text("userRanks").Split('\n')[0];
 	}
 
+	static LeaderboardServer s_server;
+
 	static leaderboardNodeScript Open(int _players, int _userScore)
 	{
-		LeaderboardServer server = new LeaderboardServer();
-		Play.Start("menu", server);
+		s_server = new LeaderboardServer();
+		Play.Start("menu", s_server);
 		for (int i = 1; i <= _players; i++)
 			Play.Post("p" + i, i * 10);
 		if (_userScore >= 0)
@@ -68,5 +70,13 @@ public class LeaderboardTests
 		server.Stop();
 		Play.Do("wait 1.1", "click leaderboard", "wait 2.5");
 		Assert.Equal("could not retrieve highscores", Play.Text("status"));
+
+		// A failed page keeps the window shown, and it scrolls on.
+		leaderboardNodeScript leaderboard = Open(350, 1005);
+		s_server.Stop();
+		leaderboard.ChangeIndex(200);
+		Play.Do("wait 1.5");
+		Assert.Equal("could not retrieve highscores", Play.Text("status"));
+		Assert.Equal("341", FirstRank());
 	}
 }
