@@ -1,12 +1,11 @@
 using System;
-using Boo.Lang;
 using UnityEngine;
 
 /// <summary>
 /// Clicking this object's collider forwards to the menu script, which clears all saved preferences.
 /// </summary>
 [Serializable]
-public class resetPlayerPrefsScript : UnityEngine.MonoBehaviour
+public class resetPlayerPrefsScript : MonoBehaviour
 {
 	public mainMenuScript m_mainMenuScript;
 	

@@ -1,12 +1,11 @@
 using System;
-using Boo.Lang;
 using UnityEngine;
 
 /// <summary>
 /// Clicking applies the fixed m_value to the handle entry's name option.
 /// </summary>
 [Serializable]
-public class setHandlePrefScript : UnityEngine.MonoBehaviour
+public class setHandlePrefScript : MonoBehaviour
 {
 	public handleEntryScript m_handleEntryScript;
 	

@@ -1,12 +1,11 @@
 using System;
-using Boo.Lang;
 using UnityEngine;
 
 /// <summary>
 /// Each child holds one wave pattern; this picks one and forwards spawn requests to it.
 /// </summary>
 [Serializable]
-public class spawnDifficultyScript : UnityEngine.MonoBehaviour
+public class spawnDifficultyScript : MonoBehaviour
 {
 	public int m_maxScore;
 	

@@ -1,7 +1,5 @@
 using System;
-using Boo.Lang;
 using UnityEngine;
-using UnityScript.Lang;
 
 [Serializable]
 public class waveComponentType
@@ -16,7 +14,7 @@ public class waveComponentType
 }
 
 [Serializable]
-public class spawnWaveScript : UnityEngine.MonoBehaviour
+public class spawnWaveScript : MonoBehaviour
 {
 	public waveComponentType[] m_waveComponents;
 	

@@ -1,9 +1,8 @@
 using System;
-using Boo.Lang;
 using UnityEngine;
 
 [Serializable]
-public class volumeControlScript : UnityEngine.MonoBehaviour
+public class volumeControlScript : MonoBehaviour
 {
 	public volumeControlScript()
 	{

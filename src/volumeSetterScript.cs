@@ -1,9 +1,8 @@
 using System;
-using Boo.Lang;
 using UnityEngine;
 
 [Serializable]
-public class volumeSetterScript : UnityEngine.MonoBehaviour
+public class volumeSetterScript : MonoBehaviour
 {
 	public volumeSetterScript()
 	{

@@ -158,11 +158,3 @@ namespace UnityScript.Lang
 		public static int parseInt(string _value) { return int.Parse(_value); }
 	}
 }
-
-namespace Boo.Lang
-{
-	// Named by the scripts' imports; they use nothing from it.
-	internal static class Empty
-	{
-	}
-}
