@@ -19,34 +19,28 @@ public class volumeControlScript : MonoBehaviour
 	/// </summary>
 	public virtual void Start()
 	{
-		string typePref = default(string);
-		volumeType _switch345 = m_volumeType;
-		if (_switch345 == volumeType.sfx)
+		string typePref = null;
+		if (m_volumeType == volumeType.sfx)
 		{
 			typePref = "volumeSfx";
 		}
-		else
+		else if (m_volumeType == volumeType.music)
 		{
-			if (_switch345 == volumeType.music)
-			{
-				typePref = "volumeMusic";
-			}
+			typePref = "volumeMusic";
 		}
 		float startVol = PlayerPrefs.GetFloat(typePref, 1.0f);
-		string volVisual = default(string);
+		string volVisual = null;
+		for (int i = 0; i < 10; i++)
 		{
-			for (int i = 0; i < 10; i++)
+			// Slots below floor(volume*10) show "i", the rest "."; 0.57 gives five "i" then
+			// five ".".
+			if (i >= Mathf.FloorToInt(startVol * 10.0f))
 			{
-				// Slots below floor(volume*10) show "i", the rest "."; 0.57 gives five "i" then
-				// five ".".
-				if (i >= (Mathf.FloorToInt(startVol * 10.0f)))
-				{
-					volVisual = volVisual + ". ";
-				}
-				else
-				{
-					volVisual = volVisual + "i ";
-				}
+				volVisual = volVisual + ". ";
+			}
+			else
+			{
+				volVisual = volVisual + "i ";
 			}
 		}
 		((TextMesh)GetComponent(typeof(TextMesh))).text = volVisual;
@@ -54,14 +48,14 @@ public class volumeControlScript : MonoBehaviour
 	
 	public virtual void OnMouseDown()
 	{
-		RaycastHit hit = default(RaycastHit);
+		RaycastHit hit;
 		Ray ray = Camera.main.ScreenPointToRay(Input.mousePosition);
 		if (collider.Raycast(ray, out hit, 100f))
 		{
 			// Maps local hit x from -0.2..1.8 onto 0..1, clamped; x = 0.8 gives 0.5.
-			float newVolume = Mathf.InverseLerp(0f - 0.2f, 1f + 0.8f, transform.InverseTransformPoint(hit.point).x);
+			float newVolume = Mathf.InverseLerp(-0.2f, 1.8f, transform.InverseTransformPoint(hit.point).x);
 			// Anything under 0.1 snaps to zero so the source is muted rather than nearly silent.
-			if (!(newVolume >= 0.1f))
+			if (newVolume < 0.1f)
 			{
 				newVolume = 0;
 			}
@@ -77,9 +71,8 @@ public class volumeControlScript : MonoBehaviour
 				}
 				m_source.volume = newVolume;
 			}
-			string typePref = default(string);
-			volumeType _switch346 = m_volumeType;
-			if (_switch346 == volumeType.sfx)
+			string typePref = null;
+			if (m_volumeType == volumeType.sfx)
 			{
 				typePref = "volumeSfx";
 				if (m_source)
@@ -89,32 +82,27 @@ public class volumeControlScript : MonoBehaviour
 					m_source.Play();
 				}
 			}
-			else
+			else if (m_volumeType == volumeType.music)
 			{
-				if (_switch346 == volumeType.music)
+				typePref = "volumeMusic";
+				// Music only starts if it is silent and the new level is above zero, so
+				// dragging never restarts a playing track.
+				if (m_source && !m_source.isPlaying && newVolume > 0)
 				{
-					typePref = "volumeMusic";
-					// Music only starts if it is silent and the new level is above zero, so
-					// dragging never restarts a playing track.
-					if (m_source && !(m_source.isPlaying) && !(newVolume <= 0.0f))
-					{
-						m_source.Play();
-					}
+					m_source.Play();
 				}
 			}
 			PlayerPrefs.SetFloat(typePref, newVolume);
-			string volVisual = default(string);
+			string volVisual = null;
+			for (int i = 0; i < 10; i++)
 			{
-				for (int i = 0; i < 10; i++)
+				if (i >= Mathf.FloorToInt(newVolume * 10.0f))
 				{
-					if (i >= (Mathf.FloorToInt(newVolume * 10.0f)))
-					{
-						volVisual = volVisual + ". ";
-					}
-					else
-					{
-						volVisual = volVisual + "i ";
-					}
+					volVisual = volVisual + ". ";
+				}
+				else
+				{
+					volVisual = volVisual + "i ";
 				}
 			}
 			((TextMesh)GetComponent(typeof(TextMesh))).text = volVisual;

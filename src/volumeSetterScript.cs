@@ -17,18 +17,14 @@ public class volumeSetterScript : MonoBehaviour
 	/// </summary>
 	public virtual void Awake()
 	{
-		string typePref = default(string);
-		volumeType _switch347 = m_volumeType;
-		if (_switch347 == volumeType.sfx)
+		string typePref = null;
+		if (m_volumeType == volumeType.sfx)
 		{
 			typePref = "volumeSfx";
 		}
-		else
+		else if (m_volumeType == volumeType.music)
 		{
-			if (_switch347 == volumeType.music)
-			{
-				typePref = "volumeMusic";
-			}
+			typePref = "volumeMusic";
 		}
 		float newVolume = PlayerPrefs.GetFloat(typePref, 1.0f);
 		// Zero mutes instead of scaling, leaving the authored volume intact.
