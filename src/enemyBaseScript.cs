@@ -57,7 +57,7 @@ public class enemyBaseScript : MonoBehaviour {
 		Instantiate (m_eggPrefab,transform.position,transform.rotation);
 		// Sits five units below the floor for half a second while the egg shows, then pops up to
 		// ground height.
-		transform.position		=new Vector3(transform.position.x,0-5.0f,transform.position.z);
+		transform.position		=new Vector3(transform.position.x,-5.0f,transform.position.z);
 		yield return new	WaitForSeconds(0.5f);
 		transform.position		=new Vector3(transform.position.x,0.0f,transform.position.z);
 		yield return new	WaitForSeconds(0.5f);

@@ -50,7 +50,7 @@ public class enemyBurstScript : enemyBaseScript {
 		m_anim.Play("idle");
 		m_anim["idle"].speed	=0;
 		
-		transform.position		=new Vector3(transform.position.x,0-5.0f,transform.position.z);
+		transform.position		=new Vector3(transform.position.x,-5.0f,transform.position.z);
 		yield return new	WaitForSeconds(0.5f);
 		transform.position		=new Vector3(transform.position.x,0.0f,transform.position.z);
 		
@@ -77,7 +77,7 @@ public class enemyBurstScript : enemyBaseScript {
 
 				player	=GameObject.FindWithTag("Player");
 				// Contact kill distance is 0.45 from a point half a unit above the enemy's origin.
-				if (player && Vector3.Distance(transform.position+Vector3.up*0.5f,player.transform.position)<0.5f-0.05f)
+				if (player && Vector3.Distance(transform.position+Vector3.up*0.5f,player.transform.position)<0.45f)
 					player.SendMessage("DeathFlag");
 			}
 

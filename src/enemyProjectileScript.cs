@@ -29,7 +29,7 @@ public class enemyProjectileScript : MonoBehaviour {
 			Die();
 		}
 		// Removed once 9.75 units from the world origin, treating the origin as the arena centre.
-		else if (transform.position.magnitude>10.0f-0.25)
+		else if (transform.position.magnitude>9.75f)
 			Die();
 	}
 	

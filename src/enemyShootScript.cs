@@ -84,7 +84,7 @@ public class enemyShootScript : enemyBaseScript {
 			}
 			// With no player the target is the world origin, but speed eases to zero so the enemy
 			// settles.
-			rigidbody.velocity	=((Vector3)(glideTargetDirection-transform.position)).normalized*m_currentMoveSpeed;	//set target
+			rigidbody.velocity	=(glideTargetDirection-transform.position).normalized*m_currentMoveSpeed;	//set target
 		}
 
 		//sfx volume

@@ -272,7 +272,7 @@ public class gameManagerScript : MonoBehaviour  {
 		
 		//Instantiate enemy
 		if (spawnFound)
-			Instantiate (m_enemyPrefabs[((int)_enemy)], position, Quaternion.Euler(0, rot+180, 0));
+			Instantiate (m_enemyPrefabs[(int)_enemy], position, Quaternion.Euler(0, rot+180, 0));
 	}
 	
 	

@@ -55,7 +55,7 @@ public class handleEntryScript : MonoBehaviour  {
 		{
 			// Posts a score of 0, which registers the handle on the leaderboard without changing
 			// its score.
-			WWW www = new WWW (Leaderboard.ScoreURL(0));
+			new WWW (Leaderboard.ScoreURL(0));
 			PlayAudioClip(m_sfxAccept);
 		}
 	}
@@ -75,12 +75,12 @@ public class handleEntryScript : MonoBehaviour  {
 				{
 					// Backspace removes the last character; Enter or Return presses the accept
 					// button.
-					if (c == "\b"[0])
+					if (c == '\b')
 					{
 						if (m_name.Length !=  0)
 							m_name = m_name.Substring(0, m_name.Length - 1);
 					}
-					else if (c == "\n"[0] || c == "\r"[0])
+					else if (c == '\n' || c == '\r')
 						m_acceptButton.SendMessage("OnMouseDown");
 					else
 						m_name += c;

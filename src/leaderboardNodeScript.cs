@@ -187,13 +187,13 @@ public class leaderboardNodeScript : MonoBehaviour
 				showNames = showNames + "\n";
 				showScores = showScores + "\n";
 				
-				userRank = userRank + (((m_indexTop + nameIndex + i + 1)) + "\n");
-				userNames = userNames + (m_names[nameIndex + i] + "\n");
-				userScores = userScores + (m_scores[nameIndex + i].ToString("N0") + "\n");
+				userRank = userRank + (m_indexTop + nameIndex + i + 1) + "\n";
+				userNames = userNames + m_names[nameIndex + i] + "\n";
+				userScores = userScores + m_scores[nameIndex + i].ToString("N0") + "\n";
 			}
 			else 
 			{
-				showRank = showRank + ((m_indexTop + nameIndex + i + 1)) + "\n";
+				showRank = showRank + (m_indexTop + nameIndex + i + 1) + "\n";
 				showNames = showNames + m_names[nameIndex + i] + "\n";
 				showScores = showScores + m_scores[nameIndex + i].ToString("N0") + "\n";
 				

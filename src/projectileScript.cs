@@ -24,10 +24,10 @@ public class projectileScript : MonoBehaviour
 	{
 		Vector3 direction = transform.TransformDirection(Vector3.forward);
 		
-		RaycastHit hit = new RaycastHit();
+		RaycastHit hit;
 		
 		// Starts the cast one radius back so a hit already touching the projectile is still found.
-		if (Physics.SphereCast(transform.position - direction * m_hitRadius, m_hitRadius, direction, out hit, Time.deltaTime * m_speed * 1)) 
+		if (Physics.SphereCast(transform.position - direction * m_hitRadius, m_hitRadius, direction, out hit, Time.deltaTime * m_speed)) 
 		{
 			// Walls always destroy the projectile. Enemies destroy it only when HitEnemy returns
 			// true; otherwise it bounces.

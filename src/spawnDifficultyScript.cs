@@ -30,9 +30,9 @@ public class spawnDifficultyScript : MonoBehaviour
 	
 	public virtual EnemyType GetEnemy()
 	{
-		EnemyType enemy = ((spawnWaveScript)((spawnWaveScript)transform.GetChild(m_lastPattern).GetComponent(typeof(spawnWaveScript)))).GetEnemy();
-		m_waitTime = ((spawnWaveScript)((spawnWaveScript)transform.GetChild(m_lastPattern).GetComponent(typeof(spawnWaveScript)))).GetWaitTime();
-		if (((spawnWaveScript)((spawnWaveScript)transform.GetChild(m_lastPattern).GetComponent(typeof(spawnWaveScript)))).GetWaveOver())
+		EnemyType enemy = ((spawnWaveScript)transform.GetChild(m_lastPattern).GetComponent(typeof(spawnWaveScript))).GetEnemy();
+		m_waitTime = ((spawnWaveScript)transform.GetChild(m_lastPattern).GetComponent(typeof(spawnWaveScript))).GetWaitTime();
+		if (((spawnWaveScript)transform.GetChild(m_lastPattern).GetComponent(typeof(spawnWaveScript))).GetWaveOver())
 		{
 			m_waveOver = true;
 			// Chooses the next pattern once the current one reports its wave finished.
