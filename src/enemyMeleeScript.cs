@@ -55,12 +55,12 @@ public class enemyMeleeScript : enemyBaseScript {
 	//Process damage on enemy
 	//If hit from the front, does not take damage, plays reflect sound
 	public override bool HitEnemy(int _damage,Vector3 _impactPoint){
-		Vector3		test		=_impactPoint-transform.position;
+		Vector3		impactDirection	=_impactPoint-transform.position;
 		// Flattened so impact height does not change the front-cone test.
-		test.y	=0;
+		impactDirection.y	=0;
 
 		// Hits within 45 degrees of forward, a 90 degree front arc, are blocked and do no damage.
-		if (Vector3.Angle(transform.TransformDirection(Vector3.forward),test)<45.0f){
+		if (Vector3.Angle(transform.TransformDirection(Vector3.forward),impactDirection)<45.0f){
 			PlayAudioClip(m_reflectSound ,transform.position+new Vector3(0,0.5f,0));//play reflect sound
 			return false;
 		}
